@@ -1,0 +1,7 @@
+/// <summary>
+/// Wraps a single byte array as the buffer type used by other classes.
+/// </summary>
+public class ByteBuffer
+{
+	private byte[] data;
+}
