@@ -1,0 +1,6 @@
+/// <summary>
+/// The cache index that AppState holds.
+/// </summary>
+public class CacheIndex
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The resource index that AppState holds.
+/// </summary>
+public class ResourceIndex
+{
+}
