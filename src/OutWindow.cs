@@ -65,7 +65,7 @@ public class OutWindow
 	public void Flush()
 	{
 		uint size = this.pos - this.streamPos;
-		if (size == 0U || this.stream == null)
+		if (size == 0U)
 		{
 			return;
 		}
@@ -92,21 +92,12 @@ public class OutWindow
 	/// </summary>
 	public byte GetByte(uint distance)
 	{
-		uint p = this.pos - distance - 1U;
-		if (p >= this.windowSize)
-		{
-			p += this.windowSize;
-		}
-		return this.buffer[p];
+		return this.buffer[this.IndexOf(distance)];
 	}
 
 	public void CopyMatch(uint distance, uint len)
 	{
-		uint p = this.pos - distance - 1U;
-		if (p >= this.windowSize)
-		{
-			p += this.windowSize;
-		}
+		uint p = this.IndexOf(distance);
 		for (; len > 0U; len -= 1U)
 		{
 			if (p >= this.windowSize)
@@ -119,5 +110,18 @@ public class OutWindow
 				this.Flush();
 			}
 		}
+	}
+
+	/// <summary>
+	/// The buffer index of the byte at the distance, counting back past the start to the end.
+	/// </summary>
+	private uint IndexOf(uint distance)
+	{
+		uint p = this.pos - distance - 1U;
+		if (p >= this.windowSize)
+		{
+			p += this.windowSize;
+		}
+		return p;
 	}
 }
