@@ -2,10 +2,10 @@
  * Builds a fixed-size dialog that reads text from the server's version path and saves its update
  * archive into a chosen folder. Both request handlers build URLs from the base-address box after
  * trimming trailing slashes, and share the one HttpClient created in the constructor. Exceptions
- * from either request are caught in the click handlers and shown in message boxes. A non-success
- * download status is reported inside the download method itself. The handlers are async event
- * handlers on the UI thread, so code after each await still reads the text boxes and shows message
- * boxes from that thread.
+ * from either request are caught in the click handlers and shown in message boxes; a non-success
+ * version status throws there too. A non-success download status is reported inside the download
+ * method itself. The handlers are async event handlers on the UI thread, so code after each await
+ * still reads the text boxes and shows message boxes from that thread.
  */
 using System;
 using System.Collections.Generic;
@@ -45,8 +45,10 @@ public class MainForm : Form
 
         btnBrowse.Click += (s, e) =>
         {
-            var fbd = new FolderBrowserDialog();
-            if (fbd.ShowDialog() == DialogResult.OK) txtDest.Text = fbd.SelectedPath;
+            using (var fbd = new FolderBrowserDialog())
+            {
+                if (fbd.ShowDialog() == DialogResult.OK) txtDest.Text = fbd.SelectedPath;
+            }
         };
 
         btnVersion.Click += async (s, e) =>
@@ -55,6 +57,7 @@ public class MainForm : Form
             {
                 var base_url = txtBaseUrl.Text.TrimEnd('/');
                 var resp = await http.GetAsync(base_url + "/version");
+                resp.EnsureSuccessStatusCode();
                 var text = await resp.Content.ReadAsStringAsync();
                 MessageBox.Show(this, "当前版本：\n" + text, "版本");
             }
