@@ -60,7 +60,7 @@ public class MainFormTests : IDisposable
 
     string Click(string button)
     {
-        Ui.Do(() => { Field<Button>(button).PerformClick(); return 0; });
+        Ui.Post(() => Field<Button>(button).PerformClick());
         return Ui.CloseMessageBox(form);
     }
 

@@ -36,6 +36,12 @@ static class Ui
         return result;
     }
 
+    // Queues work without waiting for it, for work that may open a modal message box.
+    public static void Post(Action work)
+    {
+        context.Post(_ => work(), null);
+    }
+
     // Waits for a message box over the given form, closes it and returns its caption and text.
     public static string CloseMessageBox(Form owner)
     {
