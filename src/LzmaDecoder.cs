@@ -80,8 +80,8 @@ public class LzmaDecoder
 	public void Decode(Stream inStream, Stream outStream, long outSize)
 	{
 		this.Init(inStream, outStream);
-		RangeHelper.StateCursor cursor = default(RangeHelper.StateCursor);
-		cursor.Reset();
+		LzmaBase.State state = default(LzmaBase.State);
+		state.Reset();
 		uint rep0 = 0U;
 		uint rep1 = 0U;
 		uint rep2 = 0U;
@@ -93,12 +93,12 @@ public class LzmaDecoder
 		bool flag = nowPos < totalSize;
 		if (flag)
 		{
-			bool flag2 = this.isMatchDecoders[(int)cursor.state << 4].Decode(this.rangeDecoder) > 0U;
+			bool flag2 = this.isMatchDecoders[(int)state.Index << 4].Decode(this.rangeDecoder) > 0U;
 			if (flag2)
 			{
 				throw new InvalidDataException();
 			}
-			cursor.StepBack();
+			state.UpdateLiteral();
 			byte b = this.literalDecoder.DecodeNormal(this.rangeDecoder, 0U, 0);
 			this.outWindow.PutByte(b);
 			nowPos += 1UL;
@@ -114,14 +114,14 @@ public class LzmaDecoder
 			// position 6 uses context 2. Match models are indexed by state * 16 + posState, the
 			// layout Init resets for 12 states.
 			uint posState = (uint)nowPos & this.posStateMask;
-			bool flag4 = this.isMatchDecoders[((int)cursor.state << 4) + (int)posState].Decode(this.rangeDecoder) == 0U;
+			bool flag4 = this.isMatchDecoders[((int)state.Index << 4) + (int)posState].Decode(this.rangeDecoder) == 0U;
 			if (flag4)
 			{
 				byte prevByte = this.outWindow.GetByte(0U);
 				byte b2;
-				// When cursor.IsLow() is false, the literal is decoded against the byte at
+				// When state.IsLiteralState() is false, the literal is decoded against the byte at
 				// distance rep0 as a guide. Otherwise only the previous byte selects the coder.
-				bool flag5 = !cursor.IsLow();
+				bool flag5 = !state.IsLiteralState();
 				if (flag5)
 				{
 					b2 = this.literalDecoder.DecodeMatched(this.rangeDecoder, (uint)nowPos, prevByte, this.outWindow.GetByte(rep0));
@@ -131,7 +131,7 @@ public class LzmaDecoder
 					b2 = this.literalDecoder.DecodeNormal(this.rangeDecoder, (uint)nowPos, prevByte);
 				}
 				this.outWindow.PutByte(b2);
-				cursor.StepBack();
+				state.UpdateLiteral();
 				nowPos += 1UL;
 			}
 			else
@@ -139,19 +139,19 @@ public class LzmaDecoder
 				uint len;
 				// A rep match reuses one of the four remembered distances instead of decoding a
 				// new one.
-				bool flag6 = this.isRepDecoders[(int)cursor.state].Decode(this.rangeDecoder) == 1U;
+				bool flag6 = this.isRepDecoders[(int)state.Index].Decode(this.rangeDecoder) == 1U;
 				if (flag6)
 				{
-					bool flag7 = this.isRepG0Decoders[(int)cursor.state].Decode(this.rangeDecoder) == 0U;
+					bool flag7 = this.isRepG0Decoders[(int)state.Index].Decode(this.rangeDecoder) == 0U;
 					if (flag7)
 					{
 						// A zero bit here means one byte is copied from distance rep0. The loop
 						// continues straight to the next symbol, skipping the length decode and
 						// the distance check below.
-						bool flag8 = this.isRep0LongDecoders[((int)cursor.state << 4) + (int)posState].Decode(this.rangeDecoder) == 0U;
+						bool flag8 = this.isRep0LongDecoders[((int)state.Index << 4) + (int)posState].Decode(this.rangeDecoder) == 0U;
 						if (flag8)
 						{
-							cursor.AdvanceA();
+							state.UpdateShortRep();
 							this.outWindow.PutByte(this.outWindow.GetByte(rep0));
 							nowPos += 1UL;
 							continue;
@@ -162,7 +162,7 @@ public class LzmaDecoder
 						// The chosen older distance moves to rep0 and those in front of it shift
 						// back one slot. Choosing rep2 gives rep0 = old rep2, rep1 = old rep0,
 						// rep2 = old rep1, with rep3 unchanged.
-						bool flag9 = this.isRepG1Decoders[(int)cursor.state].Decode(this.rangeDecoder) == 0U;
+						bool flag9 = this.isRepG1Decoders[(int)state.Index].Decode(this.rangeDecoder) == 0U;
 						uint distance;
 						if (flag9)
 						{
@@ -170,7 +170,7 @@ public class LzmaDecoder
 						}
 						else
 						{
-							bool flag10 = this.isRepG2Decoders[(int)cursor.state].Decode(this.rangeDecoder) == 0U;
+							bool flag10 = this.isRepG2Decoders[(int)state.Index].Decode(this.rangeDecoder) == 0U;
 							if (flag10)
 							{
 								distance = rep2;
@@ -187,7 +187,7 @@ public class LzmaDecoder
 					}
 					// Lengths decode as 0 to 271, so the copy length is 2 to 273.
 					len = this.repLenDecoder.DecodeLength(this.rangeDecoder, posState) + 2U;
-					cursor.AdvanceB();
+					state.UpdateRep();
 				}
 				else
 				{
@@ -197,11 +197,11 @@ public class LzmaDecoder
 					rep2 = rep1;
 					rep1 = rep0;
 					len = 2U + this.lenDecoder.DecodeLength(this.rangeDecoder, posState);
-					cursor.AdvanceC();
-					// The slot tree is chosen from len through ClampToRange. The array holds four
+					state.UpdateMatch();
+					// The slot tree is chosen from len through GetLenToPosState. The array holds four
 					// trees, so that index must be 0 to 3, and each 6-bit tree gives slots 0 to
 					// 63.
-					uint posSlot = this.posSlotDecoders[(int)RangeHelper.ClampToRange(len)].DecodeTree(this.rangeDecoder);
+					uint posSlot = this.posSlotDecoders[(int)LzmaBase.GetLenToPosState(len)].DecodeTree(this.rangeDecoder);
 					bool flag11 = posSlot >= 4U;
 					if (flag11)
 					{
