@@ -18,8 +18,7 @@ public class LzmaDecoder
 	/// </summary>
 	private void SetDictionarySize(uint dictSize)
 	{
-		bool flag = this.dictionarySize != dictSize;
-		if (flag)
+		if (this.dictionarySize != dictSize)
 		{
 			this.dictionarySize = dictSize;
 			this.dictionarySizeCheck = Math.Max(this.dictionarySize, 1U);
@@ -30,8 +29,7 @@ public class LzmaDecoder
 
 	public void SetProperties(byte[] properties)
 	{
-		bool flag = properties.Length < 5;
-		if (flag)
+		if (properties.Length < 5)
 		{
 			throw new ArgumentException();
 		}
@@ -41,8 +39,7 @@ public class LzmaDecoder
 		int remainder = (int)(properties[0] / 9);
 		int literalPosBits = remainder % 5;
 		int posStateBits = remainder / 5;
-		bool flag2 = posStateBits > 4;
-		if (flag2)
+		if (posStateBits > 4)
 		{
 			throw new ArgumentException();
 		}
@@ -60,13 +57,11 @@ public class LzmaDecoder
 
 	private void SetLiteralProperties(int literalPosBits, int literalContextBits)
 	{
-		bool flag = literalPosBits > 8;
-		if (flag)
+		if (literalPosBits > 8)
 		{
 			throw new ArgumentException();
 		}
-		bool flag2 = literalContextBits > 8;
-		if (flag2)
+		if (literalContextBits > 8)
 		{
 			throw new ArgumentException();
 		}
@@ -90,11 +85,9 @@ public class LzmaDecoder
 		ulong totalSize = (ulong)outSize;
 		// The first symbol must be a literal, since no earlier output exists to copy from, so a
 		// match bit here is rejected. It is decoded with position 0 and previous byte 0.
-		bool flag = nowPos < totalSize;
-		if (flag)
+		if (nowPos < totalSize)
 		{
-			bool flag2 = this.isMatchDecoders[(int)state.Index << 4].Decode(this.rangeDecoder) > 0U;
-			if (flag2)
+			if (this.isMatchDecoders[(int)state.Index << 4].Decode(this.rangeDecoder) > 0U)
 			{
 				throw new InvalidDataException();
 			}
@@ -105,8 +98,7 @@ public class LzmaDecoder
 		}
 		for (; ; )
 		{
-			bool flag3 = nowPos >= totalSize;
-			if (flag3)
+			if (nowPos >= totalSize)
 			{
 				break;
 			}
@@ -114,15 +106,13 @@ public class LzmaDecoder
 			// position 6 uses context 2. Match models are indexed by state * 16 + posState, the
 			// layout Init resets for 12 states.
 			uint posState = (uint)nowPos & this.posStateMask;
-			bool flag4 = this.isMatchDecoders[((int)state.Index << 4) + (int)posState].Decode(this.rangeDecoder) == 0U;
-			if (flag4)
+			if (this.isMatchDecoders[((int)state.Index << 4) + (int)posState].Decode(this.rangeDecoder) == 0U)
 			{
 				byte prevByte = this.outWindow.GetByte(0U);
 				byte b2;
 				// When state.IsLiteralState() is false, the literal is decoded against the byte at
 				// distance rep0 as a guide. Otherwise only the previous byte selects the coder.
-				bool flag5 = !state.IsLiteralState();
-				if (flag5)
+				if (!state.IsLiteralState())
 				{
 					b2 = this.literalDecoder.DecodeMatched(this.rangeDecoder, (uint)nowPos, prevByte, this.outWindow.GetByte(rep0));
 				}
@@ -139,17 +129,14 @@ public class LzmaDecoder
 				uint len;
 				// A rep match reuses one of the four remembered distances instead of decoding a
 				// new one.
-				bool flag6 = this.isRepDecoders[(int)state.Index].Decode(this.rangeDecoder) == 1U;
-				if (flag6)
+				if (this.isRepDecoders[(int)state.Index].Decode(this.rangeDecoder) == 1U)
 				{
-					bool flag7 = this.isRepG0Decoders[(int)state.Index].Decode(this.rangeDecoder) == 0U;
-					if (flag7)
+					if (this.isRepG0Decoders[(int)state.Index].Decode(this.rangeDecoder) == 0U)
 					{
 						// A zero bit here means one byte is copied from distance rep0. The loop
 						// continues straight to the next symbol, skipping the length decode and
 						// the distance check below.
-						bool flag8 = this.isRep0LongDecoders[((int)state.Index << 4) + (int)posState].Decode(this.rangeDecoder) == 0U;
-						if (flag8)
+						if (this.isRep0LongDecoders[((int)state.Index << 4) + (int)posState].Decode(this.rangeDecoder) == 0U)
 						{
 							state.UpdateShortRep();
 							this.outWindow.PutByte(this.outWindow.GetByte(rep0));
@@ -162,16 +149,14 @@ public class LzmaDecoder
 						// The chosen older distance moves to rep0 and those in front of it shift
 						// back one slot. Choosing rep2 gives rep0 = old rep2, rep1 = old rep0,
 						// rep2 = old rep1, with rep3 unchanged.
-						bool flag9 = this.isRepG1Decoders[(int)state.Index].Decode(this.rangeDecoder) == 0U;
 						uint distance;
-						if (flag9)
+						if (this.isRepG1Decoders[(int)state.Index].Decode(this.rangeDecoder) == 0U)
 						{
 							distance = rep1;
 						}
 						else
 						{
-							bool flag10 = this.isRepG2Decoders[(int)state.Index].Decode(this.rangeDecoder) == 0U;
-							if (flag10)
+							if (this.isRepG2Decoders[(int)state.Index].Decode(this.rangeDecoder) == 0U)
 							{
 								distance = rep2;
 							}
@@ -202,16 +187,14 @@ public class LzmaDecoder
 					// trees, so that index must be 0 to 3, and each 6-bit tree gives slots 0 to
 					// 63.
 					uint posSlot = this.posSlotDecoders[(int)LzmaBase.GetLenToPosState(len)].DecodeTree(this.rangeDecoder);
-					bool flag11 = posSlot >= 4U;
-					if (flag11)
+					if (posSlot >= 4U)
 					{
 						// Slots 0 to 3 are the distance itself, while higher slots build a base
 						// from the slot. For slot 9, numDirectBits = 3 and rep0 = 3 << 3 = 24, and
 						// 3 more bits add 0 to 7, covering 24 to 31.
 						int numDirectBits = (int)((posSlot >> 1) - 1U);
 						rep0 = (2U | (posSlot & 1U)) << numDirectBits;
-						bool flag12 = posSlot < 14U;
-						if (flag12)
+						if (posSlot < 14U)
 						{
 							// Slots below 14 read their extra bits through the shared posDecoders
 							// models, starting at offset rep0 - posSlot - 1, which is 14 for slot
@@ -235,11 +218,9 @@ public class LzmaDecoder
 				// A distance reaching past the bytes produced so far, or past the dictionary, is
 				// invalid. The all-ones value is the exception: it marks the end of the stream and
 				// ends the loop.
-				bool flag13 = rep0 >= this.outWindow.TotalPos + nowPos || rep0 >= this.dictionarySizeCheck;
-				if (flag13)
+				if (rep0 >= this.outWindow.TotalPos + nowPos || rep0 >= this.dictionarySizeCheck)
 				{
-					bool flag14 = rep0 == 4294967295U;
-					if (flag14)
+					if (rep0 == 4294967295U)
 					{
 						break;
 					}
@@ -308,8 +289,7 @@ public class LzmaDecoder
 	/// </summary>
 	private void SetPosBitsProperties(int posBits)
 	{
-		bool flag = posBits > 4;
-		if (flag)
+		if (posBits > 4)
 		{
 			throw new ArgumentException();
 		}
@@ -411,17 +391,15 @@ public class LzmaDecoder
 
 		public uint DecodeLength(RangeDecoder rangeDecoder, uint posState)
 		{
-			bool flag = this.choice.Decode(rangeDecoder) == 0U;
 			uint result;
-			if (flag)
+			if (this.choice.Decode(rangeDecoder) == 0U)
 			{
 				result = this.lowCoders[(int)posState].DecodeTree(rangeDecoder);
 			}
 			else
 			{
 				uint symbol = 8U;
-				bool flag2 = this.choice2.Decode(rangeDecoder) == 0U;
-				if (flag2)
+				if (this.choice2.Decode(rangeDecoder) == 0U)
 				{
 					symbol += this.midCoders[(int)posState].DecodeTree(rangeDecoder);
 				}
@@ -487,8 +465,7 @@ public class LzmaDecoder
 		{
 			// Existing coders are kept when both bit counts are unchanged, so a repeated
 			// SetProperties with the same settings does not reallocate.
-			bool flag = this.coders != null && this.numPrevBits == numPrevBits && this.numPosBits == numPosBits;
-			if (!flag)
+			if (!(this.coders != null && this.numPrevBits == numPrevBits && this.numPosBits == numPosBits))
 			{
 				this.numPosBits = numPosBits;
 				this.posMask = (1U << numPosBits) - 1U;
@@ -563,8 +540,7 @@ public class LzmaDecoder
 					matchByte <<= 1;
 					uint bit = this.models[(1 + (int)matchBit << 8) + (int)symbol].Decode(rangeDecoder);
 					symbol = (symbol << 1 | bit);
-					bool flag = matchBit != bit;
-					if (flag)
+					if (matchBit != bit)
 					{
 						while (symbol < 256U)
 						{
