@@ -35,8 +35,8 @@ public class LzmaDecoder
 		}
 		// The first byte packs three values as lc + 9 * (lp + 5 * pb). For 93, lc = 93 % 9 = 3, 93
 		// / 9 = 10, lp = 10 % 5 = 0 and pb = 10 / 5 = 2.
-		int literalContextBits = (int)(properties[0] % 9);
-		int remainder = (int)(properties[0] / 9);
+		int literalContextBits = properties[0] % 9;
+		int remainder = properties[0] / 9;
 		int literalPosBits = remainder % 5;
 		int posStateBits = remainder / 5;
 		if (posStateBits > 4)
@@ -87,7 +87,7 @@ public class LzmaDecoder
 		// match bit here is rejected. It is decoded with position 0 and previous byte 0.
 		if (nowPos < totalSize)
 		{
-			if (this.isMatchDecoders[(int)state.Index << 4].Decode(this.rangeDecoder) > 0U)
+			if (this.isMatchDecoders[state.Index << 4].Decode(this.rangeDecoder) > 0U)
 			{
 				throw new InvalidDataException();
 			}
@@ -106,7 +106,7 @@ public class LzmaDecoder
 			// position 6 uses context 2. Match models are indexed by state * 16 + posState, the
 			// layout Init resets for 12 states.
 			uint posState = (uint)nowPos & this.posStateMask;
-			if (this.isMatchDecoders[((int)state.Index << 4) + (int)posState].Decode(this.rangeDecoder) == 0U)
+			if (this.isMatchDecoders[(state.Index << 4) + posState].Decode(this.rangeDecoder) == 0U)
 			{
 				byte prevByte = this.outWindow.GetByte(0U);
 				byte b2;
@@ -129,14 +129,14 @@ public class LzmaDecoder
 				uint len;
 				// A rep match reuses one of the four remembered distances instead of decoding a
 				// new one.
-				if (this.isRepDecoders[(int)state.Index].Decode(this.rangeDecoder) == 1U)
+				if (this.isRepDecoders[state.Index].Decode(this.rangeDecoder) == 1U)
 				{
-					if (this.isRepG0Decoders[(int)state.Index].Decode(this.rangeDecoder) == 0U)
+					if (this.isRepG0Decoders[state.Index].Decode(this.rangeDecoder) == 0U)
 					{
 						// A zero bit here means one byte is copied from distance rep0. The loop
 						// continues straight to the next symbol, skipping the length decode and
 						// the distance check below.
-						if (this.isRep0LongDecoders[((int)state.Index << 4) + (int)posState].Decode(this.rangeDecoder) == 0U)
+						if (this.isRep0LongDecoders[(state.Index << 4) + posState].Decode(this.rangeDecoder) == 0U)
 						{
 							state.UpdateShortRep();
 							this.outWindow.PutByte(this.outWindow.GetByte(rep0));
@@ -150,13 +150,13 @@ public class LzmaDecoder
 						// back one slot. Choosing rep2 gives rep0 = old rep2, rep1 = old rep0,
 						// rep2 = old rep1, with rep3 unchanged.
 						uint distance;
-						if (this.isRepG1Decoders[(int)state.Index].Decode(this.rangeDecoder) == 0U)
+						if (this.isRepG1Decoders[state.Index].Decode(this.rangeDecoder) == 0U)
 						{
 							distance = rep1;
 						}
 						else
 						{
-							if (this.isRepG2Decoders[(int)state.Index].Decode(this.rangeDecoder) == 0U)
+							if (this.isRepG2Decoders[state.Index].Decode(this.rangeDecoder) == 0U)
 							{
 								distance = rep2;
 							}
@@ -186,7 +186,7 @@ public class LzmaDecoder
 					// The slot tree is chosen from len through GetLenToPosState. The array holds four
 					// trees, so that index must be 0 to 3, and each 6-bit tree gives slots 0 to
 					// 63.
-					uint posSlot = this.posSlotDecoders[(int)LzmaBase.GetLenToPosState(len)].DecodeTree(this.rangeDecoder);
+					uint posSlot = this.posSlotDecoders[LzmaBase.GetLenToPosState(len)].DecodeTree(this.rangeDecoder);
 					if (posSlot >= 4U)
 					{
 						// Slots 0 to 3 are the distance itself, while higher slots build a base
@@ -220,7 +220,7 @@ public class LzmaDecoder
 				// ends the loop.
 				if (rep0 >= this.outWindow.TotalPos + nowPos || rep0 >= this.dictionarySizeCheck)
 				{
-					if (rep0 == 4294967295U)
+					if (rep0 == uint.MaxValue)
 					{
 						break;
 					}
@@ -231,7 +231,7 @@ public class LzmaDecoder
 					this.outWindow.CopyMatch(rep0, len);
 					// nowPos grows by the whole match length, so the loop ends once it reaches or
 					// passes totalSize.
-					nowPos += (ulong)len;
+					nowPos += len;
 				}
 			}
 		}
@@ -255,27 +255,27 @@ public class LzmaDecoder
 			while (j <= this.posStateMask)
 			{
 				uint index = (i << 4) + j;
-				this.isMatchDecoders[(int)index].Reset();
-				this.isRep0LongDecoders[(int)index].Reset();
+				this.isMatchDecoders[index].Reset();
+				this.isRep0LongDecoders[index].Reset();
 				j += 1U;
 			}
-			this.isRepDecoders[(int)i].Reset();
-			this.isRepG0Decoders[(int)i].Reset();
-			this.isRepG1Decoders[(int)i].Reset();
-			this.isRepG2Decoders[(int)i].Reset();
+			this.isRepDecoders[i].Reset();
+			this.isRepG0Decoders[i].Reset();
+			this.isRepG1Decoders[i].Reset();
+			this.isRepG2Decoders[i].Reset();
 			i += 1U;
 		}
 		this.literalDecoder.InitAll();
 		i = 0U;
 		while (i < 4U)
 		{
-			this.posSlotDecoders[(int)i].Init();
+			this.posSlotDecoders[i].Init();
 			i += 1U;
 		}
 		i = 0U;
 		while (i < 114U)
 		{
-			this.posDecoders[(int)i].Reset();
+			this.posDecoders[i].Reset();
 			i += 1U;
 		}
 		this.lenDecoder.InitProbs();
@@ -382,8 +382,8 @@ public class LzmaDecoder
 			this.choice.Reset();
 			for (uint i = 0U; i < this.numPosStates; i += 1U)
 			{
-				this.lowCoders[(int)i].Init();
-				this.midCoders[(int)i].Init();
+				this.lowCoders[i].Init();
+				this.midCoders[i].Init();
 			}
 			this.choice2.Reset();
 			this.highCoder.Init();
@@ -394,14 +394,14 @@ public class LzmaDecoder
 			uint result;
 			if (this.choice.Decode(rangeDecoder) == 0U)
 			{
-				result = this.lowCoders[(int)posState].DecodeTree(rangeDecoder);
+				result = this.lowCoders[posState].DecodeTree(rangeDecoder);
 			}
 			else
 			{
 				uint symbol = 8U;
 				if (this.choice2.Decode(rangeDecoder) == 0U)
 				{
-					symbol += this.midCoders[(int)posState].DecodeTree(rangeDecoder);
+					symbol += this.midCoders[posState].DecodeTree(rangeDecoder);
 				}
 				else
 				{
@@ -421,8 +421,8 @@ public class LzmaDecoder
 		{
 			for (uint i = this.numPosStates; i < numPosStatesNew; i += 1U)
 			{
-				this.lowCoders[(int)i] = new BitTreeDecoder(3);
-				this.midCoders[(int)i] = new BitTreeDecoder(3);
+				this.lowCoders[i] = new BitTreeDecoder(3);
+				this.midCoders[i] = new BitTreeDecoder(3);
 			}
 			this.numPosStates = numPosStatesNew;
 		}
@@ -451,7 +451,7 @@ public class LzmaDecoder
 			uint count = 1U << this.numPrevBits + this.numPosBits;
 			for (uint i = 0U; i < count; i += 1U)
 			{
-				this.coders[(int)i].Reset();
+				this.coders[i].Reset();
 			}
 		}
 
@@ -476,19 +476,19 @@ public class LzmaDecoder
 				{
 					// Allocate is called on the array element itself, so the struct stored in the
 					// array receives its model array.
-					this.coders[(int)i].Allocate();
+					this.coders[i].Allocate();
 				}
 			}
 		}
 
 		public byte DecodeNormal(RangeDecoder rangeDecoder, uint pos, byte prevByte)
 		{
-			return this.coders[(int)this.GetState(pos, prevByte)].DecodeSymbol(rangeDecoder);
+			return this.coders[this.GetState(pos, prevByte)].DecodeSymbol(rangeDecoder);
 		}
 
 		public byte DecodeMatched(RangeDecoder rangeDecoder, uint pos, byte prevByte, byte matchByte)
 		{
-			return this.coders[(int)this.GetState(pos, prevByte)].DecodeMatchedSymbol(rangeDecoder, matchByte);
+			return this.coders[this.GetState(pos, prevByte)].DecodeMatchedSymbol(rangeDecoder, matchByte);
 		}
 
 		private LiteralCoder[] coders;
@@ -523,7 +523,7 @@ public class LzmaDecoder
 				uint symbol = 1U;
 				do
 				{
-					symbol = (symbol << 1 | this.models[(int)symbol].Decode(rangeDecoder));
+					symbol = (symbol << 1 | this.models[symbol].Decode(rangeDecoder));
 				}
 				while (symbol < 256U);
 				return (byte)symbol;
@@ -538,13 +538,13 @@ public class LzmaDecoder
 					// differs, the rest of the byte uses the plain models.
 					uint matchBit = (uint)(matchByte >> 7 & 1);
 					matchByte <<= 1;
-					uint bit = this.models[(1 + (int)matchBit << 8) + (int)symbol].Decode(rangeDecoder);
+					uint bit = this.models[(1 + matchBit << 8) + symbol].Decode(rangeDecoder);
 					symbol = (symbol << 1 | bit);
 					if (matchBit != bit)
 					{
 						while (symbol < 256U)
 						{
-							symbol = (symbol << 1 | this.models[(int)symbol].Decode(rangeDecoder));
+							symbol = (symbol << 1 | this.models[symbol].Decode(rangeDecoder));
 						}
 						break;
 					}
