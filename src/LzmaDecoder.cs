@@ -92,8 +92,7 @@ public class LzmaDecoder
 				throw new InvalidDataException();
 			}
 			state.UpdateLiteral();
-			byte b = this.literalDecoder.DecodeNormal(this.rangeDecoder, 0U, 0);
-			this.outWindow.PutByte(b);
+			this.outWindow.PutByte(this.literalDecoder.DecodeNormal(this.rangeDecoder, 0U, 0));
 			nowPos += 1UL;
 		}
 		for (; ; )
